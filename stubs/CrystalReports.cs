@@ -1,6 +1,6 @@
 // Stand-in for the Crystal Reports runtime, a report engine and renderer that can't be had here:
-// the document holds the loaded report file's bytes, and the viewer shows a plain placeholder for
-// it. No report is rendered.
+// the document holds the loaded report file's bytes until it is closed, and the viewer shows a
+// plain placeholder for it. No report is rendered.
 using System.IO;
 using System.Web.UI;
 using System.Web.UI.WebControls;
@@ -8,13 +8,18 @@ using CrystalDecisions.CrystalReports.Engine;
 
 namespace CrystalDecisions.CrystalReports.Engine
 {
-    public class ReportDocument
+    public class ReportDocument : System.ComponentModel.Component
     {
         internal byte[] Content = new byte[0];
 
         public void Load(string filename)
         {
             Content = File.ReadAllBytes(filename);
+        }
+
+        public void Close()
+        {
+            Content = new byte[0];
         }
     }
 }

@@ -37,6 +37,7 @@ namespace CustomCRWP
         {
             CrystalReportViewer rptViewer = new CrystalReportViewer();
             ReportDocument rptReport=new ReportDocument(); ;
+            this.Unload += delegate { rptReport.Close(); rptReport.Dispose(); };
 
             this.SetPersonalizationDirty();
             base.CreateChildControls();
@@ -51,28 +52,33 @@ namespace CustomCRWP
                 if (folder.Exists)
                 {
                     SPFileCollection filecol = folder.Files;
-                    // Indexing by name expects the stored name to still exist in the folder; a
-                    // renamed or removed file is not checked for here.
+                    // A renamed or removed file leaves the web part blank instead of failing the page.
+                    bool found = false;
+                    foreach (SPFile f in filecol)
+                        found |= string.Compare(f.Name, strReportName, true) == 0;
+                    if (!found)
+                        return;
                     SPFile file = filecol[strReportName];
                     byte[] bin = file.OpenBinary();
 
                     //rpt files need .rpt extensions while they are getting loaded.
-                    DirectoryInfo di = new DirectoryInfo("~/temp");
+                    DirectoryInfo di = new DirectoryInfo(Context.Server.MapPath("~/temp"));
                     if (!di.Exists)
                         di.Create();
 
-                    // Every instance writes the same fixed path, so two web parts or requests
-                    // rendering at once share one temp file.
-                    if(File.Exists("~/temp/temp.rpt")==true)
-                        File.Delete("~/temp/temp.rpt");
+                    // Each render writes its own file, so two web parts or requests rendering at
+                    // once don't share one temp file.
+                    string tempFile = Path.Combine(di.FullName, Guid.NewGuid() + ".rpt");
+                    if(File.Exists(tempFile)==true)
+                        File.Delete(tempFile);
 
-                    BinaryWriter bw = new BinaryWriter(File.Open("~/temp/temp.rpt", FileMode.Create));
+                    BinaryWriter bw = new BinaryWriter(File.Open(tempFile, FileMode.Create));
                     bw.Write(bin);
                     bw.Close();
                     
                     // Load happens before the file is deleted below; the viewer must get its
                     // source from the loaded document, not the file path.
-                    rptReport.Load("~/temp/temp.rpt");
+                    rptReport.Load(tempFile);
                     rptViewer.ReportSource = rptReport;
 
                     //must add, or oteh user's sessions may lead to a crash
@@ -86,7 +92,7 @@ namespace CustomCRWP
 
                     // The report is already held in memory by the document, so the temp copy is
                     // only needed for the load call.
-                    File.Delete("~/temp/temp.rpt");
+                    File.Delete(tempFile);
                 }         
             }
         }
