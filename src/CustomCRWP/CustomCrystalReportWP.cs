@@ -36,7 +36,7 @@ namespace CustomCRWP
         protected override void CreateChildControls()
         {
             CrystalReportViewer rptViewer = new CrystalReportViewer();
-            ReportDocument rptReport=new ReportDocument(); ;
+            ReportDocument rptReport=new ReportDocument();
             this.Unload += delegate { rptReport.Close(); rptReport.Dispose(); };
 
             this.SetPersonalizationDirty();
@@ -69,7 +69,7 @@ namespace CustomCRWP
                     // Each render writes its own file, so two web parts or requests rendering at
                     // once don't share one temp file.
                     string tempFile = Path.Combine(di.FullName, Guid.NewGuid() + ".rpt");
-                    if(File.Exists(tempFile)==true)
+                    if(File.Exists(tempFile))
                         File.Delete(tempFile);
 
                     BinaryWriter bw = new BinaryWriter(File.Open(tempFile, FileMode.Create));
@@ -81,7 +81,7 @@ namespace CustomCRWP
                     rptReport.Load(tempFile);
                     rptViewer.ReportSource = rptReport;
 
-                    //must add, or oteh user's sessions may lead to a crash
+                    //must add, or other users' sessions may lead to a crash
                     rptViewer.ReuseParameterValuesOnRefresh = false;
 
                     // Refresh reruns the report against its data source instead of keeping the
