@@ -11,8 +11,7 @@ public class CrystalImageHandler : System.Web.UI.Page
         {
             Microsoft.SharePoint.SPWeb objweb = SPControl.GetContextWeb(Context);
             string hostname = objweb.Site.HostName;
-            int port_number = objweb.Site.Port;
-            string portid = Convert.ToString(port_number);
+            string portid = Convert.ToString(objweb.Site.Port);
             // GetFileName strips any directory from the query value, so only files directly inside
             // the per-site image folder, named from host and port, can be sent.
             Response.TransmitFile("C:\\WINDOWS\\Temp\\cr_tmp_image__" + hostname + portid + "\\" + System.IO.Path.GetFileName(dynamicimage));
